@@ -257,7 +257,7 @@ namespace 贪食蛇
             {
                 // The tail removed above goes back on the end, so the snake grows by one. It also
                 // stays on the previous stack.
-                lbls[p2.X][p2.Y].Index = this.Length;
+                lbls[p2.X][p2.Y].Index = this.Length + 1;
                 Body.Add(p2);                
                 // The new target is picked after growth, so the restored tail already has a
                 // non-zero index and cannot be chosen.
