@@ -1,0 +1,193 @@
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+// Every control needs the one X display; the tests take it in turn.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace 贪食蛇
+{
+    /// <summary>
+    /// One test per job of the game, through the main window where the job's steps live there.
+    /// </summary>
+    public class JobTests
+    {
+        #region helpers
+
+        internal static List<List<SnakeLabel>> Board(int width, int height)
+        {
+            return Enumerable.Range(0, width)
+                .Select(x => Enumerable.Range(0, height).Select(y => new SnakeLabel()).ToList())
+                .ToList();
+        }
+
+        internal static Snake NewGame(int width, int height)
+        {
+            Snake snake = new Snake(width, height, Board(width, height));
+            snake.StartGame();
+            snake.OneNewSnake();
+            snake.InitTarget();
+            return snake;
+        }
+
+        private static void Click(MainForm form, string text)
+        {
+            form.MainMenuStrip.Items.Cast<ToolStripMenuItem>()
+                .SelectMany(menu => menu.DropDownItems.Cast<ToolStripItem>())
+                .Single(item => item.Text == text)
+                .PerformClick();
+        }
+
+        private static int[] Indexes(Snake snake)
+        {
+            return snake.lbls.SelectMany(column => column.Select(lbl => lbl.Index)).ToArray();
+        }
+
+        #endregion
+
+        [Fact]
+        public void NewGamePlaysItselfUntilGameOver()
+        {
+            using (MainForm form = new MainForm())
+            {
+                Click(form, "新游戏");
+                for (int tick = 0; tick < 100000 && !form.snake.GameState.IsGameOver; tick++)
+                {
+                    form.Timer_Tick(null, null);
+                }
+
+                Assert.True(form.snake.GameState.IsGameOver);
+                Assert.True(form.snake.Length > 3);
+                Assert.Equal("蛇的长度为:" + form.snake.Length, form.Controls.OfType<StatusStrip>().Single().Items[0].Text);
+            }
+        }
+
+        [Fact]
+        public void ManualSteeringIntoTheWallEndsTheGame()
+        {
+            using (MainForm form = new MainForm())
+            {
+                Click(form, "新游戏");
+                Click(form, "手动/自动");
+                form.snake.Direction = Direction.Up;
+
+                form.Timer_Tick(null, null);
+
+                Assert.True(form.snake.GameState.IsGameOver);
+                Assert.Equal(new Point(2, 0), form.snake.Head);
+            }
+        }
+
+        [Fact]
+        public void PauseStopsTheSnakeAndResumeMovesItAgain()
+        {
+            using (MainForm form = new MainForm())
+            {
+                Click(form, "新游戏");
+                Click(form, "暂停/继续");
+                form.Timer_Tick(null, null);
+                Assert.Equal(new Point(2, 0), form.snake.Head);
+
+                Click(form, "暂停/继续");
+                form.Timer_Tick(null, null);
+                Assert.NotEqual(new Point(2, 0), form.snake.Head);
+            }
+        }
+
+        [Fact]
+        public void RunAgainActsOnlyAfterGameOverAndLetsTheSnakeSteerItself()
+        {
+            Snake snake = NewGame(6, 6);
+            ToolStripStatusLabel status = new ToolStripStatusLabel();
+            snake.GameState.IsHandle = true;
+            snake.RunAgain();
+            Assert.True(snake.GameState.IsHandle);
+
+            snake.Direction = Direction.Up;
+            Assert.True(snake.ToNext(snake, status));
+            snake.RunAgain();
+
+            Assert.False(snake.GameState.IsGameOver);
+            Assert.False(snake.GameState.IsHandle);
+            Assert.False(snake.ToNext(snake, status));
+            Assert.NotEqual(new Point(2, 0), snake.Head);
+        }
+
+        [Fact]
+        public void StepBackWhilePausedGivesBackTheMoveBefore()
+        {
+            using (MainForm form = new MainForm())
+            {
+                Click(form, "新游戏");
+                form.snake.Target = new Point(29, 19);
+                List<Point> body = form.snake.Body.ToList();
+                int[] indexes = Indexes(form.snake);
+                form.Timer_Tick(null, null);
+                Point head = form.snake.Head;
+
+                Click(form, "暂停/继续");
+                Click(form, "后退一步");
+                Click(form, "后退一步");
+
+                Assert.Equal(body, form.snake.Body);
+                Assert.Equal(indexes, Indexes(form.snake));
+                Assert.False(form.snake.lbls[head.X][head.Y].Visible);
+            }
+        }
+
+        [Fact]
+        public void SavedSnakeLoadsBackAndGoesOn()
+        {
+            Snake snake = NewGame(10, 8);
+            for (int i = 0; i < 5; i++)
+            {
+                snake.ToNext(snake, new ToolStripStatusLabel());
+            }
+            string file = Path.GetTempFileName();
+            new SnakeIO(snake).SaveSnake(file);
+
+            Snake loaded = new Snake(10, 8, Board(10, 8));
+            new SnakeIO(loaded).LoadSnake(file);
+
+            Assert.Equal(snake.Direction, loaded.Direction);
+            Assert.Equal(snake.Target, loaded.Target);
+            Assert.Equal(snake.Body, loaded.Body);
+            Assert.Equal(Indexes(snake), Indexes(loaded));
+            Assert.True(loaded.GameState.IsRun);
+        }
+
+        [Fact]
+        public void ReplayPutsTheSavedTargetsOutAgainInOrder()
+        {
+            string file = Path.GetTempFileName();
+            using (MainForm form = new MainForm())
+            {
+                Click(form, "新游戏");
+                while (form.snake.targets.Count < 4)
+                {
+                    form.Timer_Tick(null, null);
+                }
+                new SnakeIO(form.snake).SaveTaget(file);
+                List<Point> saved = form.snake.targets.ToList();
+
+                form.Replay(file);
+                List<Point> seen = new List<Point> { form.snake.Target };
+                for (int tick = 0; tick < 10000 && seen.Count <= saved.Count; tick++)
+                {
+                    form.Timer_Tick(null, null);
+                    if (form.snake.Target != seen.Last())
+                    {
+                        seen.Add(form.snake.Target);
+                    }
+                }
+
+                Assert.Equal(saved, seen.Take(saved.Count));
+                Assert.False(form.snake.GameState.IsShowAgain);
+                Assert.Equal(new[] { seen.Last() }, form.snake.targets);
+            }
+        }
+    }
+}
