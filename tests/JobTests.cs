@@ -46,6 +46,18 @@ namespace 贪食蛇
             return snake.lbls.SelectMany(column => column.Select(lbl => lbl.Index)).ToArray();
         }
 
+        /// <summary>
+        /// The cells shown on a shown window are the body's and the targets'.
+        /// </summary>
+        private static void AssertBoardShowsBodyAndTargets(Snake snake)
+        {
+            IEnumerable<Point> shown = from x in Enumerable.Range(0, snake.Width)
+                                       from y in Enumerable.Range(0, snake.Height)
+                                       where snake.lbls[x][y].Visible
+                                       select new Point(x, y);
+            Assert.Equal(snake.Body.Concat(snake.targets).OrderBy(p => p.X).ThenBy(p => p.Y), shown);
+        }
+
         #endregion
 
         [Fact]
@@ -121,12 +133,14 @@ namespace 贪食蛇
         {
             using (MainForm form = new MainForm())
             {
+                form.Show();
                 Click(form, "新游戏");
+                // A far target, so that the one move eats nothing.
                 form.snake.Target = new Point(29, 19);
                 List<Point> body = form.snake.Body.ToList();
                 int[] indexes = Indexes(form.snake);
                 form.Timer_Tick(null, null);
-                Point head = form.snake.Head;
+                AssertBoardShowsBodyAndTargets(form.snake);
 
                 Click(form, "暂停/继续");
                 Click(form, "后退一步");
@@ -134,7 +148,7 @@ namespace 贪食蛇
 
                 Assert.Equal(body, form.snake.Body);
                 Assert.Equal(indexes, Indexes(form.snake));
-                Assert.False(form.snake.lbls[head.X][head.Y].Visible);
+                AssertBoardShowsBodyAndTargets(form.snake);
             }
         }
 
@@ -166,7 +180,7 @@ namespace 贪食蛇
             using (MainForm form = new MainForm())
             {
                 Click(form, "新游戏");
-                while (form.snake.targets.Count < 4)
+                for (int tick = 0; tick < 10000 && form.snake.targets.Count < 4; tick++)
                 {
                     form.Timer_Tick(null, null);
                 }
