@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
@@ -134,13 +135,19 @@ namespace 贪食蛇
             using (MainForm form = new MainForm())
             {
                 form.Show();
-                Click(form, "新游戏");
-                // A far target, so that the one move eats nothing.
-                form.snake.Target = new Point(29, 19);
+                // A target away from the head, so that the one move eats nothing.
+                do
+                {
+                    Click(form, "新游戏");
+                }
+                while (Math.Abs(form.snake.Target.X - 2) + form.snake.Target.Y == 1);
                 List<Point> body = form.snake.Body.ToList();
                 int[] indexes = Indexes(form.snake);
                 form.Timer_Tick(null, null);
                 AssertBoardShowsBodyAndTargets(form.snake);
+                List<Point> moved = form.snake.Body.ToList();
+                Click(form, "后退一步");
+                Assert.Equal(moved, form.snake.Body);
 
                 Click(form, "暂停/继续");
                 Click(form, "后退一步");
