@@ -18,22 +18,6 @@ namespace 贪食蛇
     {
         #region helpers
 
-        internal static List<List<SnakeLabel>> Board(int width, int height)
-        {
-            return Enumerable.Range(0, width)
-                .Select(x => Enumerable.Range(0, height).Select(y => new SnakeLabel()).ToList())
-                .ToList();
-        }
-
-        internal static Snake NewGame(int width, int height)
-        {
-            Snake snake = new Snake(width, height, Board(width, height));
-            snake.StartGame();
-            snake.OneNewSnake();
-            snake.InitTarget();
-            return snake;
-        }
-
         private static void Click(MainForm form, string text)
         {
             form.MainMenuStrip.Items.Cast<ToolStripMenuItem>()
@@ -113,20 +97,23 @@ namespace 贪食蛇
         [Fact]
         public void RunAgainActsOnlyAfterGameOverAndLetsTheSnakeSteerItself()
         {
-            Snake snake = NewGame(6, 6);
-            ToolStripStatusLabel status = new ToolStripStatusLabel();
-            snake.GameState.IsHandle = true;
-            snake.RunAgain();
-            Assert.True(snake.GameState.IsHandle);
+            using (MainForm form = new MainForm())
+            {
+                Click(form, "新游戏");
+                Click(form, "手动/自动");
+                Click(form, "再次运行");
+                Assert.True(form.snake.GameState.IsHandle);
 
-            snake.Direction = Direction.Up;
-            Assert.True(snake.ToNext(snake, status));
-            snake.RunAgain();
+                form.snake.Direction = Direction.Up;
+                form.Timer_Tick(null, null);
+                Assert.True(form.snake.GameState.IsGameOver);
+                Click(form, "再次运行");
 
-            Assert.False(snake.GameState.IsGameOver);
-            Assert.False(snake.GameState.IsHandle);
-            Assert.False(snake.ToNext(snake, status));
-            Assert.NotEqual(new Point(2, 0), snake.Head);
+                Assert.False(form.snake.GameState.IsGameOver);
+                Assert.False(form.snake.GameState.IsHandle);
+                form.Timer_Tick(null, null);
+                Assert.NotEqual(new Point(2, 0), form.snake.Head);
+            }
         }
 
         [Fact]
@@ -162,22 +149,25 @@ namespace 贪食蛇
         [Fact]
         public void SavedSnakeLoadsBackAndGoesOn()
         {
-            Snake snake = NewGame(10, 8);
-            for (int i = 0; i < 5; i++)
-            {
-                snake.ToNext(snake, new ToolStripStatusLabel());
-            }
             string file = Path.GetTempFileName();
-            new SnakeIO(snake).SaveSnake(file);
+            using (MainForm form = new MainForm())
+            using (MainForm other = new MainForm())
+            {
+                Click(form, "新游戏");
+                for (int i = 0; i < 5; i++)
+                {
+                    form.Timer_Tick(null, null);
+                }
+                new SnakeIO(form.snake).SaveSnake(file);
 
-            Snake loaded = new Snake(10, 8, Board(10, 8));
-            new SnakeIO(loaded).LoadSnake(file);
+                new SnakeIO(other.snake).LoadSnake(file);
 
-            Assert.Equal(snake.Direction, loaded.Direction);
-            Assert.Equal(snake.Target, loaded.Target);
-            Assert.Equal(snake.Body, loaded.Body);
-            Assert.Equal(Indexes(snake), Indexes(loaded));
-            Assert.True(loaded.GameState.IsRun);
+                Assert.Equal(form.snake.Direction, other.snake.Direction);
+                Assert.Equal(form.snake.Target, other.snake.Target);
+                Assert.Equal(form.snake.Body, other.snake.Body);
+                Assert.Equal(Indexes(form.snake), Indexes(other.snake));
+                Assert.True(other.snake.GameState.IsRun);
+            }
         }
 
         [Fact]

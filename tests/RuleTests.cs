@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -12,12 +13,19 @@ namespace 贪食蛇
     /// </summary>
     public class RuleTests
     {
+        private static List<List<SnakeLabel>> Board(int width, int height)
+        {
+            return Enumerable.Range(0, width)
+                .Select(x => Enumerable.Range(0, height).Select(y => new SnakeLabel()).ToList())
+                .ToList();
+        }
+
         /// <summary>
         /// A snake whose body lies on the given cells, head first, with indexes 1 to the tail.
         /// </summary>
         private static Snake Place(int width, int height, Direction direction, params Point[] body)
         {
-            Snake snake = new Snake(width, height, JobTests.Board(width, height));
+            Snake snake = new Snake(width, height, Board(width, height));
             for (int i = 0; i < body.Length; i++)
             {
                 snake.Body.Add(body[i]);
@@ -92,7 +100,7 @@ namespace 贪食蛇
         {
             string file = Path.GetTempFileName();
             File.WriteAllText(file, "Sideways\n1,1\n2,1\n");
-            Snake snake = new Snake(5, 5, JobTests.Board(5, 5));
+            Snake snake = new Snake(5, 5, Board(5, 5));
 
             Assert.Throws<ArgumentException>(() => new SnakeIO(snake).LoadSnake(file));
         }
