@@ -125,8 +125,10 @@ namespace 贪食蛇
                 });
             
 
-            // Tie-break on OutIndex, the highest body index met at the edge of each region. Only a
-            // unique positive maximum decides; a fill that touched no body keeps -1.
+            // Tie-break on OutIndex, the highest body index met at the edge of each region, among
+            // the neighbours of the largest region alone. Only a unique positive maximum decides; a
+            // fill that touched no body keeps -1.
+            outps = outps.FindAll(ps => ps.BlankCount == maxBlank);
             int tmpMax = 0;
             targetIndex = 0;
             for (j = 0; j < outps.Count; j++)

@@ -51,6 +51,22 @@ namespace 贪食蛇
         }
 
         [Fact]
+        public void AvoidDeadBreaksTiesOnlyAmongTheLargestRegions()
+        {
+            // Down and Left share the large region; the one cell (4,2) on the right borders index
+            // 17, higher than any the large region borders, but cannot be left in time.
+            Snake snake = Place(8, 6, Direction.Right,
+                new Point(3, 2), new Point(3, 1), new Point(4, 1), new Point(4, 0), new Point(5, 0),
+                new Point(6, 0), new Point(7, 0), new Point(7, 1), new Point(7, 2), new Point(6, 2),
+                new Point(6, 3), new Point(6, 4), new Point(5, 4), new Point(4, 4), new Point(4, 3),
+                new Point(5, 3), new Point(5, 2), new Point(5, 1), new Point(6, 1));
+
+            new AvoidDeadAuto(snake).JudgeDirection();
+
+            Assert.Equal(Direction.Down, snake.Direction);
+        }
+
+        [Fact]
         public void EatingTheTargetGrowsTheSnakeAtTheTail()
         {
             Snake snake = Place(5, 5, Direction.Right, new Point(2, 0), new Point(1, 0), new Point(0, 0));
