@@ -11,11 +11,11 @@ namespace 贪食蛇
     /// </summary>
     class SnakeIO
     {
-        private string[] _Ss;
+        private string[] parts;
         private Snake snake;
 
         //定义构造函数接收一个贪食蛇的类
-        public SnakeIO(贪食蛇.Snake s)
+        public SnakeIO(Snake s)
         {
             snake = s;
         }
@@ -89,9 +89,7 @@ namespace 贪食蛇
                     sw.WriteLine(snake.Target.X.ToString() + "," + snake.Target.Y.ToString());//第二行，写入靶子坐标(逗号分隔str="1,2")
                     snake.Body.ForEach(p =>
                     {
-                        var str = string.Empty;
-                        str = str + p.X.ToString() + "," + p.Y.ToString();//用"x,y"配置point坐标结构
-                        sw.WriteLine(str);//在StreamWriter中使用WriteLine(str)接收SnakeBody.ForEach(p=>{})的参数p的形式写入
+                        sw.WriteLine(p.X.ToString() + "," + p.Y.ToString());//用"x,y"配置point坐标结构
                     });
                 }
             }
@@ -104,9 +102,7 @@ namespace 贪食蛇
                 {
                     snake.targets.ForEach(p =>
                     {
-                        var str = string.Empty;
-                        str = str + p.X.ToString() + "," + p.Y.ToString();//用"x,y"配置point坐标结构
-                        sw.WriteLine(str);
+                        sw.WriteLine(p.X.ToString() + "," + p.Y.ToString());//用"x,y"配置point坐标结构
                     });
                 }
             }
@@ -117,11 +113,11 @@ namespace 贪食蛇
         {
             // "3,5" gives Point(3,5). Fewer than two parts throws IndexOutOfRangeException, parts
             // past the second are ignored, and non-numeric text throws FormatException.
-            _Ss = str.Split(',');
+            parts = str.Split(',');
             return new Point
             {
-                X = int.Parse(_Ss[0]),
-                Y = int.Parse(_Ss[1])
+                X = int.Parse(parts[0]),
+                Y = int.Parse(parts[1])
             };
         }
     }
