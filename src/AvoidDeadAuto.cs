@@ -57,7 +57,7 @@ namespace 贪食蛇
         private void AvoidDead()
         {
             List<OutParameter> outps = new List<OutParameter>();
-            int paNum;
+            int blankCount;
             Point p;
             Direction d;
 
@@ -68,12 +68,12 @@ namespace 贪食蛇
                 // yields 0 and is dropped.
                 d = (Direction)i;
                 p = Convert(d);
-                paNum = CalBlank(snake.Head.X + p.X, snake.Head.Y + p.Y);
-                if (paNum != 0)
+                blankCount = CalBlank(snake.Head.X + p.X, snake.Head.Y + p.Y);
+                if (blankCount != 0)
                 {
                     // outIndex is captured right after each fill, because the next CalBlank resets
                     // it.
-                    outps.Add(new OutParameter(paNum, outIndex, d));
+                    outps.Add(new OutParameter(blankCount, outIndex, d));
                 }
             }
 
@@ -85,11 +85,11 @@ namespace 贪食蛇
             }
 
             //方向判断
-            int maxBlank = 0, targetIndex, j, k;
+            int maxBlank = 0, maxCount, j, k;
             // Pick the neighbour with the largest free region. Neighbours joined through the same
-            // region get equal counts, so ties are common. targetIndex counts how many share the
+            // region get equal counts, so ties are common. maxCount counts how many share the
             // maximum.
-            targetIndex = 0;
+            maxCount = 0;
             j = 0;
             for (k = 0; k < outps.Count; k++)
             {
@@ -97,15 +97,15 @@ namespace 贪食蛇
                 {
                     maxBlank = outps[k].BlankCount;
                     j = k;
-                    targetIndex = 1;
+                    maxCount = 1;
                 }
                 else if (outps[k].BlankCount == maxBlank)
                 {
-                    targetIndex++;
+                    maxCount++;
                 }
             }
 
-            if (targetIndex == 1)
+            if (maxCount == 1)
             {
                 snake.Direction = outps[j].Direction;
                 return;
@@ -129,23 +129,23 @@ namespace 贪食蛇
             // the neighbours of the largest region alone. Only a unique positive maximum decides; a
             // fill that touched no body keeps -1.
             outps = outps.FindAll(ps => ps.BlankCount == maxBlank);
-            int tmpMax = 0;
-            targetIndex = 0;
+            int maxOutIndex = 0;
+            maxCount = 0;
             for (j = 0; j < outps.Count; j++)
             {
-                if (outps[j].OutIndex > tmpMax)
+                if (outps[j].OutIndex > maxOutIndex)
                 {
-                    tmpMax = outps[j].OutIndex;
+                    maxOutIndex = outps[j].OutIndex;
                     k = j;
-                    targetIndex = 1;
+                    maxCount = 1;
                 }
-                else if (outps[j].OutIndex == tmpMax)
+                else if (outps[j].OutIndex == maxOutIndex)
                 {
-                    targetIndex++;
+                    maxCount++;
                 }
             }
 
-            if (targetIndex == 1)
+            if (maxCount == 1)
             {
                 snake.Direction = outps[k].Direction;
                 return;
@@ -218,11 +218,11 @@ namespace 贪食蛇
         {
             // An occupied or off-grid step gives a count of 0 and fails.
             Point p = Convert(d);
-            int paNum = CalBlank(snake.Head.X + p.X, snake.Head.Y + p.Y);
+            int blankCount = CalBlank(snake.Head.X + p.X, snake.Head.Y + p.Y);
             // The region must exceed four times Length minus outIndex. For example, Length 10 with
             // outIndex 8 needs more than 8 cells. With no bordering body, outIndex is -1, so
             // Length 10 needs more than 44.
-            if (paNum > (snake.Length - outIndex) * 4)
+            if (blankCount > (snake.Length - outIndex) * 4)
             {
                 return true;
             }
@@ -309,13 +309,12 @@ namespace 贪食蛇
         /// </summary>
         private int CalBlankSon(int x, int y)
         {
-            int paNum = 0;
+            int blankCount = 0;
 
             //如果能走到目标点就
             //设canEatTarget为true
-            Point ppint = snake.Target;
             // The target check runs before the bounds and occupancy tests.
-            if (ppint.X == x)
+            if (snake.Target.X == x)
             {
                 if (snake.Target.Y == y)
                 {
@@ -353,17 +352,17 @@ namespace 贪食蛇
             }
             // The cell is marked before the recursion to stop cycles. Recursion depth can reach
             // the size of the free region, up to Width*Height.
-            paNum++;
+            blankCount++;
 
             //把points[][]中的相关位置 置为true
             points[x][y] = true;
 
             //递归调用它的四个邻居
-            paNum += CalBlankSon(x - 1, y);
-            paNum += CalBlankSon(x + 1, y);
-            paNum += CalBlankSon(x, y - 1);
-            paNum += CalBlankSon(x, y + 1);
-            return paNum;
+            blankCount += CalBlankSon(x - 1, y);
+            blankCount += CalBlankSon(x + 1, y);
+            blankCount += CalBlankSon(x, y - 1);
+            blankCount += CalBlankSon(x, y + 1);
+            return blankCount;
         }
 
         /// <summary>
