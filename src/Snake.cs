@@ -192,7 +192,7 @@ namespace 贪食蛇
         /// 到下一个状态
         /// 如果是自动化模式则改变方向
         /// </summary>
-        public bool ToNext(Snake snake, ToolStripStatusLabel tmp)
+        public bool ToNext(Snake snake, ToolStripStatusLabel statusLabel)
         {
             // In manual mode the direction comes from outside, and the chain is skipped.
             if (!GameState.IsHandle)
@@ -205,7 +205,7 @@ namespace 贪食蛇
             // only after this check.
             if (IsNotGo())
             {
-                tmp.Text = "蛇的长度为:" + snake.Length.ToString();
+                statusLabel.Text = "蛇的长度为:" + snake.Length.ToString();
                 gameState.IsGameOver = true;
                 return true;
             }
@@ -264,7 +264,7 @@ namespace 贪食蛇
                 InitTarget();
             }
             lbls[Head.X][Head.Y].Image = global::贪食蛇.Properties.Resources.snake;
-            tmp.Text = "蛇的长度为:" + snake.Length.ToString();
+            statusLabel.Text = "蛇的长度为:" + snake.Length.ToString();
             return false;
         }
 
