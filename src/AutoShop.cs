@@ -14,7 +14,7 @@ namespace 贪食蛇
         Snake snake;
         AvoidDeadAuto avoid;
         BypassAuto bypass;
-        Auto t;
+        Auto judge;
 
         public AutoShop(Snake s)
         {
@@ -44,12 +44,12 @@ namespace 贪食蛇
             }
 
             // The clone is shallow, so the walk continues into the shared avoid instance.
-            t = head.Clone() as Auto;
+            judge = head.Clone() as Auto;
 
-            while (t!=null)
+            while (judge!=null)
             {
-                t.JudgeDirection();
-                t = t.NextJudge;
+                judge.JudgeDirection();
+                judge = judge.NextJudge;
             }
             
         }
