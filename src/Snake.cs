@@ -89,7 +89,7 @@ namespace 贪食蛇
                 // lbls must be set before Target is assigned, because the setter writes to the
                 // target cell.
                 lbls[value.X][value.Y].Visible = true;
-                lbls[value.X][value.Y].Image = global::贪食蛇.Properties.Resources.target;                
+                lbls[value.X][value.Y].Image = Properties.Resources.target;                
             }
         }
 
@@ -263,7 +263,7 @@ namespace 贪食蛇
                 // non-zero index and cannot be chosen.
                 InitTarget();
             }
-            lbls[Head.X][Head.Y].Image = global::贪食蛇.Properties.Resources.snake;
+            lbls[Head.X][Head.Y].Image = Properties.Resources.snake;
             statusLabel.Text = "蛇的长度为:" + snake.Length.ToString();
             return false;
         }
